@@ -1,0 +1,7 @@
+namespace WordsGame.DataBase
+{
+    public class SettingsLocalDB
+    {
+        public int DbVersion { get; set; }
+    }
+}

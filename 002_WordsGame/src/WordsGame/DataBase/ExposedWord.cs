@@ -1,0 +1,13 @@
+using SQLite;
+
+namespace WordsGame.DataBase
+{
+    public class ExposedWord
+    {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
+        public int BoardId { get; set; }
+        public int WordId { get; set; }
+        public string ColorHex { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace WordsGame.DataBase
+{
+    public class Settings
+    {
+        public int DbVersion { get; set; }
+        public bool IsAdsDisabled { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WordsGame
+{
+    public interface IParticlesEmitter
+    {
+        void Emit();
+    }
+}

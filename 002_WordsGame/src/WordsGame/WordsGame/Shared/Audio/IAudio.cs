@@ -1,0 +1,12 @@
+namespace WordsGame.Audio
+{
+    public interface IAudio
+    {
+        void BackgroungMusicPlay();
+        void BackgroundMusicStop();
+        void BackgroundMusicPause();
+        void BackgroundMusicResume();
+        void ButtonPressed();
+        void LevelCompleted();
+    }
+}

@@ -1,0 +1,7 @@
+namespace WordsGame
+{
+    public interface IAppVersionGetter
+    {
+        string GetVersionName();
+    }
+}

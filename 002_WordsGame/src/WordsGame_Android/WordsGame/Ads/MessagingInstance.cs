@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace WordsGame.Ads
+{
+    public class MessagingInstance
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace TouchTracking
+{
+    public delegate void TouchActionEventHandler(object sender, TouchActionEventArgs args);
+}
