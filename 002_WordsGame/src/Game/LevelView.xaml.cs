@@ -2,7 +2,7 @@ using WordsGame.Base;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Constants = WordsGame.Constants;
+using Constants = WordsGame.Game.Constants;
 
 namespace WordsGame.Game
 {
@@ -11,10 +11,10 @@ namespace WordsGame.Game
     {
         private bool _isFromPreviousLevel;
 
-        public LevelView(int boardId, Constants.Theme? theme, bool isFromPreviousLevel, Constants.PlayMode playMode)
+        public LevelView(int boardId, Constants.Theme? theme, bool isDisabledView, Constants.PlayMode playMode)
         {
             InitializeComponent();
-            _isFromPreviousLevel = isFromPreviousLevel;
+            _isFromPreviousLevel = isDisabledView;
 
             (BindingContext as LevelViewModel).Init(boardId, theme, playMode, Navigation, false);
         }

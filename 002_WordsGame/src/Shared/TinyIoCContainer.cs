@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
@@ -61,6 +63,50 @@ namespace TinyIoC
         Fail
     }
     #endregion
+
+    public sealed class TinyIoCContainer
+    {
+        private readonly Dictionary<Type, Func<object>> _factories = new Dictionary<Type, Func<object>>();
+
+        public static TinyIoCContainer Current { get; } = new TinyIoCContainer();
+
+        public RegisterOptions Register<RegisterType>() where RegisterType : class
+        {
+            _factories[typeof(RegisterType)] = () => Activator.CreateInstance(typeof(RegisterType));
+            return new RegisterOptions(this, typeof(RegisterType));
+        }
+
+        public RegisterOptions Register<RegisterType>(RegisterType instance) where RegisterType : class
+        {
+            _factories[typeof(RegisterType)] = () => instance;
+            return new RegisterOptions(this, typeof(RegisterType));
+        }
+
+        public ResolveType Resolve<ResolveType>() where ResolveType : class
+        {
+            return (ResolveType)_factories[typeof(ResolveType)]();
+        }
+
+        public sealed class RegisterOptions
+        {
+            private readonly TinyIoCContainer _container;
+            private readonly Type _type;
+
+            public RegisterOptions(TinyIoCContainer container, Type type)
+            {
+                _container = container;
+                _type = type;
+            }
+
+            public RegisterOptions AsSingleton()
+            {
+                var create = _container._factories[_type];
+                var instance = new Lazy<object>(create);
+                _container._factories[_type] = () => instance.Value;
+                return this;
+            }
+        }
+    }
 }
 
 

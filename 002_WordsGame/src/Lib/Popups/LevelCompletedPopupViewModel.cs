@@ -9,7 +9,6 @@ using WordsGame.Analytics;
 using WordsGame.Base;
 using WordsGame.Game;
 using WordsGame.Resource;
-using WordsGame.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static WordsGame.Game.Constants;

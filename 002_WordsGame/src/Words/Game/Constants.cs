@@ -157,7 +157,8 @@ namespace WordsGame.Game
             Health,
             MostUsed100,
             MostUsed200,
-            MostUsed500
+            MostUsed500,
+            DevLevel
         }
     }
 }

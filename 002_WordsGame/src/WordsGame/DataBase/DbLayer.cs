@@ -6,7 +6,7 @@ using System.Reflection;
 using SQLite;
 using Xamarin.Forms;
 using WordsGame.Extensions;
-using WordsGame.Game.Constants;
+using static WordsGame.Game.Constants;
 
 
 namespace WordsGame.DataBase

@@ -4,7 +4,7 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using TinyIoC;
 using WordsGame.Game;
-using WordsGame.Game.Constants;
+using static WordsGame.Game.Constants;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -16,12 +16,12 @@ namespace WordsGame
         public App()
         {
             AppCenter.Start("android=00000000-0000-0000-0000-000000000000",
-                               typeof(Analytics), typeof(Crashes));
+                               typeof(Microsoft.AppCenter.Analytics.Analytics), typeof(Crashes));
             Device.SetFlags(new List<string>() { "Brush_Experimental" });
             InitializeComponent();
             Bootstrapper.Run();
             MainPage = new MainPageWrapper();
-            Analytics.TrackEvent("AppStarted");
+            Microsoft.AppCenter.Analytics.Analytics.TrackEvent("AppStarted");
         }
 
         protected override void OnStart()

@@ -1,5 +1,4 @@
 using WordsGame.Game;
-using WordsGame.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

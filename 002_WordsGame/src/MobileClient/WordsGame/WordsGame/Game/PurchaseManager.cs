@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using WordsGame.Ads;
 using WordsGame.DataBase;
-using WordsGame.Pages;
 using WordsGame.Popups;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -97,7 +96,7 @@ namespace WordsGame.Game
 			}
 		}
 
-		public async Task<bool> PurchaseItem(string productId, int promptsAmount, IInAppBillingVerifyPurchase payload, bool isDisableAdsPurchase = false)
+		public async Task<bool> PurchaseItem(string productId, int promptsAmount, IInAppBillingVerifyPurchase payload = null, bool isDisableAdsPurchase = false)
 		{
 			var billing = CrossInAppBilling.Current;
 			try

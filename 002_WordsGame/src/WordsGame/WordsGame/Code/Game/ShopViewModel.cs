@@ -207,7 +207,7 @@ namespace WordsGame.Game
         {
             _firebaseAnalyticsService?.LogShopBuyButtonPressed(44, _gameProgress.Prompts);
 
-            await _purchaseManager.PurchaseItem("disable_ads", 0, isConsumable: true);
+            await _purchaseManager.PurchaseItem("disable_ads", 0, isDisableAdsPurchase: true);
         }
 
         private void _gameProgress_PropertyChanged(object sender, PropertyChangedEventArgs e)

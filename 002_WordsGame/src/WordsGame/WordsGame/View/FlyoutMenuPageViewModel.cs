@@ -1,0 +1,6 @@
+namespace WordsGame
+{
+    public class FlyoutMenuPageViewModel
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace WordsGame.Game
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AchievementsView : ContentPage
+    {
+        public AchievementsView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            (BindingContext as Base.ViewModelBase).OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            (BindingContext as Base.ViewModelBase).OnDisappearing();
+        }
+    }
+}
