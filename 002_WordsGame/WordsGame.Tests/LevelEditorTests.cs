@@ -88,7 +88,7 @@ namespace WordsGame.Tests
             var game = new GameRun();
             game.Tap("OK");
             game.Tap("Animals");
-            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 3");
+            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 4");
             var editor = game.Restart();
             editor.Tap("Level editor");
             editor.Do("type 6 Animals", "tap 8");

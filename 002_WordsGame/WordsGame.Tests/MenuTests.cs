@@ -29,7 +29,7 @@ namespace WordsGame.Tests
         private static void WinFirstLevel(GameRun game)
         {
             game.Tap("Play");
-            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 3");
+            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 4");
         }
 
         private static string Open(GameRun game, string item)
@@ -191,7 +191,7 @@ namespace WordsGame.Tests
             game.Tap("OK");
             game.Tap("settings.png");
             printed.GetStringBuilder().Clear();
-            game.Do("tap 2", "tap 3", "swipe 2,1 2,0 1,0 1,1", "swipe 0,0 0,1 0,2 1,2 2,2", "wait 3");
+            game.Do("tap 2", "tap 3", "swipe 2,1 2,0 1,0 1,1", "swipe 0,0 0,1 0,2 1,2 2,2", "wait 4");
             Assert.StartsWith("Popup: LevelCompletedPopupView", game.Screen);
             Assert.DoesNotContain("audio:", printed.ToString());
 

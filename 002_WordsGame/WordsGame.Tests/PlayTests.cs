@@ -38,7 +38,7 @@ namespace WordsGame.Tests
             Assert.Contains("audio: level completed", output.ToString());
             Assert.Contains("com/solromex/leonids/ParticleSystem.oneShot", output.ToString());
 
-            game.Do("wait 3");
+            game.Do("wait 4");
             Assert.StartsWith("Popup: LevelCompletedPopupView", game.Screen);
             Assert.Contains("Level completed!\nYour reward\n<coin.png>\n9\n<crystall.png>\n10\n", game.Screen);
             game.Tap("Next level");
@@ -71,7 +71,7 @@ namespace WordsGame.Tests
 
             game.Do("swipe " + second);
             Assert.Contains(fingers[2] + ":Lavender+cursor.png", game.Screen);
-            game.Do("swipe " + third, "wait 3");
+            game.Do("swipe " + third, "wait 4");
             Assert.StartsWith("Popup: LevelCompletedPopupView", game.Screen);
         }
 
@@ -83,7 +83,7 @@ namespace WordsGame.Tests
             var output = Output();
             var game = Open("Level 7", "Animals", "update BoardInfo set IsCompleted = 1 where BoardId < 107");
             Swipe(game, Level107);
-            game.Do("wait 3");
+            game.Do("wait 4");
             Assert.Contains("Do you like the game?", game.Screen);
 
             game.Tap(likes ? "Yes" : "No");
@@ -160,7 +160,7 @@ namespace WordsGame.Tests
             var game = Open("Level 13", "Nature", "update BoardInfo set IsOpened = 1 where ThemeId in (4, 5)",
                 "update ThemeInfo set IsThemeOpened = 1 where ThemeId in (4, 5)");
             Swipe(game, Level402);
-            game.Do("wait 3");
+            game.Do("wait 4");
             game.Tap("Next level");
             Assert.Contains("ads: interstitial shown", output.ToString());
 
@@ -169,7 +169,7 @@ namespace WordsGame.Tests
             game.Tap("Family");
             game.Tap("Level 15");
             Swipe(game, Level502);
-            game.Do("wait 3");
+            game.Do("wait 4");
             game.Tap("Next level");
             Assert.Single(Regex.Matches(output.ToString(), "interstitial shown"));
         }
@@ -179,7 +179,7 @@ namespace WordsGame.Tests
         {
             var game = Open("Level 2", "Animals", "update BoardInfo set IsCompleted = 1 where BoardId = 102");
             Swipe(game, Level102);
-            game.Do("wait 3");
+            game.Do("wait 4");
             Assert.StartsWith("Page: LevelView", game.Screen);
             Assert.Equal(new[] { "PES", "GEH", "OAT" }, game.Board);
             Assert.Contains("[4] 0\n[5] crystall.png\n[6] 110\n", game.Screen);

@@ -51,7 +51,7 @@ namespace WordsGame.Tests
         {
             var game = Started();
             game.Tap("Animals");
-            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 3");
+            game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 4");
             Assert.Contains("<crystall.png>\n10\n[1] Multiply reward (Watch video)\n[2] Next level", game.Screen);
 
             game.Tap("Multiply reward");

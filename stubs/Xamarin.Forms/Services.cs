@@ -35,9 +35,15 @@ namespace Xamarin.Forms
             {
                 Implementations[t] = typeof(T);
             }
+            Instances.Remove(typeof(T));
         }
 
-        public static void Register<T, TImpl>() where T : class where TImpl : class, T => Implementations[typeof(T)] = typeof(TImpl);
+        // A registration made anew (a new start of the app) gets a new instance.
+        public static void Register<T, TImpl>() where T : class where TImpl : class, T
+        {
+            Implementations[typeof(T)] = typeof(TImpl);
+            Instances.Remove(typeof(TImpl));
+        }
 
         // The registered implementation of T (one instance for all with GlobalInstance), or null if none is registered.
         public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
