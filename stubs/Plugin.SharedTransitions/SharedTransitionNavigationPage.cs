@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace Plugin.SharedTransitions
 {
-    public enum BackgroundAnimation { None, Fade, Flip, SlideFromLeft, SlideFromRight, SlideFromTop, SlideFromBottom }
+    public enum BackgroundAnimation { None, SlideFromRight }
 
     public class SharedTransitionNavigationPage : NavigationPage
     {
@@ -14,10 +14,5 @@ namespace Plugin.SharedTransitions
             BindableProperty.CreateAttached("BackgroundAnimation", typeof(BackgroundAnimation), typeof(SharedTransitionNavigationPage), BackgroundAnimation.None);
 
         public SharedTransitionNavigationPage(Page root) : base(root) { }
-
-        public static long GetTransitionDuration(BindableObject page) => (long)page.GetValue(TransitionDurationProperty);
-        public static void SetTransitionDuration(BindableObject page, long value) => page.SetValue(TransitionDurationProperty, value);
-        public static BackgroundAnimation GetBackgroundAnimation(BindableObject page) => (BackgroundAnimation)page.GetValue(BackgroundAnimationProperty);
-        public static void SetBackgroundAnimation(BindableObject page, BackgroundAnimation value) => page.SetValue(BackgroundAnimationProperty, value);
     }
 }

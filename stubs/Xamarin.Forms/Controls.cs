@@ -126,19 +126,14 @@ namespace Xamarin.Forms
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
 
-        public event EventHandler Clicked, Pressed, Released;
-
         internal override void UpdateCanExecute() => IsEnabledCore = Command?.CanExecute(CommandParameter) ?? true;
 
         internal void Tap()
         {
-            Pressed?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
             if (Command?.CanExecute(CommandParameter) != false)
             {
                 Command?.Execute(CommandParameter);
             }
-            Clicked?.Invoke(this, EventArgs.Empty);
         }
 
         internal override Size MeasureCore(double width, double height) => new(Math.Min(width, 32), Math.Min(height, 32));
