@@ -31,6 +31,27 @@ namespace WordsGame.Tests
 
         public string Screen { get; private set; }
 
+        // A new player past the daily bonus, on the main page; with changes made to its database, started again.
+        public static GameRun Started(string language = "en", params string[] changes)
+        {
+            var game = new GameRun(language);
+            game.Tap(language == "ru" ? "ОК" : "OK");
+            if (changes.Length == 0)
+            {
+                return game;
+            }
+            game.Change(changes);
+            return game.Restart(language);
+        }
+
+        // What the host's stand-ins print (sound, particles, ads, launcher, email) from here on.
+        public static StringWriter Printed()
+        {
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            return printed;
+        }
+
         // A second start of the app on the same data folder.
         public GameRun Restart(string language = "en") => new GameRun(language, DataFolder);
 
@@ -56,6 +77,15 @@ namespace WordsGame.Tests
         // The board as rows of letters.
         public string[] Board => Screen.Split('\n').SkipWhile(l => !l.StartsWith("Board ")).Skip(1).TakeWhile(l => l.StartsWith("  "))
             .Select(l => string.Concat(l.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(c => c[0]))).ToArray();
+
+        public void Change(params string[] statements)
+        {
+            using var db = Database();
+            foreach (var statement in statements.SelectMany(s => s.Split("; ")))
+            {
+                db.Execute(statement);
+            }
+        }
 
         public SQLiteConnection Database(string language = "en") =>
             new SQLiteConnection(Path.Combine(DataFolder, language == "ru" ? "WordsGame_ru.db" : "WordsGame.db"));

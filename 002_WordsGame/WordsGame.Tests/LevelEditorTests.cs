@@ -11,8 +11,7 @@ namespace WordsGame.Tests
     {
         private static GameRun OpenEditor()
         {
-            var game = new GameRun();
-            game.Tap("OK");
+            var game = GameRun.Started();
             game.Tap("Level editor");
             Assert.StartsWith("Page: DevLevelView", game.Screen);
             return game;

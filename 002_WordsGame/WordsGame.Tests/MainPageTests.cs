@@ -15,29 +15,6 @@ namespace WordsGame.Tests
         private const string OpenColors = "update BoardInfo set IsOpened = 1 where ThemeId = 2; update ThemeInfo set IsThemeOpened = 1 where ThemeId = 2";
 
         // A player past the daily bonus; with statements, the database is changed and the game started again.
-        private static GameRun Start(params string[] statements)
-        {
-            var game = new GameRun();
-            game.Tap("OK");
-            if (statements.Length == 0)
-            {
-                return game;
-            }
-            Sql(game, statements);
-            return game.Restart();
-        }
-
-        private static void Sql(GameRun game, params string[] statements)
-        {
-            using (var db = game.Database())
-            {
-                foreach (var statement in statements.SelectMany(s => s.Split("; ")))
-                {
-                    db.Execute(statement);
-                }
-            }
-        }
-
         // Swipes every word of the board and waits past the 2.5 s pause after the win (with room for a busy machine).
         private static void Solve(GameRun game, int boardId)
         {
@@ -66,7 +43,7 @@ namespace WordsGame.Tests
         [Fact]
         public void MainPageShowsEveryThemeWithItsMarkAndPercentAndTheHeaderFollowsPlay()
         {
-            var game = Start();
+            var game = GameRun.Started();
             Assert.Equal(21, Locks(game));
             Assert.Contains("] Animals\n0%\n[9] Colors (ic_lock_outline.png)\n0%\n", game.Screen);
             Assert.Contains("] Space (ic_lock_outline.png)\n0%\n", game.Screen);
@@ -83,7 +60,7 @@ namespace WordsGame.Tests
         [Fact]
         public void AnOpenThemeListsItsLevelsNumberedOnWithTicksAndStartsOne()
         {
-            var game = Start(OpenColors, "update BoardInfo set IsCompleted = 1 where BoardId in (101, 201)");
+            var game = GameRun.Started("en", OpenColors, "update BoardInfo set IsCompleted = 1 where BoardId in (101, 201)");
             Assert.Contains("] Colors\n50%\n", game.Screen);
 
             game.Tap("Colors");
@@ -96,7 +73,7 @@ namespace WordsGame.Tests
         [Fact]
         public void UnlockingAThemeWithEnoughCoinsPaysOpensItsLevelsAndKeepsItOpen()
         {
-            var game = Start("update GamePoints set Points = 35");
+            var game = GameRun.Started("en", "update GamePoints set Points = 35");
             game.Tap("Colors");
             Assert.Contains("Theme is locked. Do you want to unlock it for 30 coins?", game.Screen);
             game.Tap("Yes");
@@ -114,7 +91,7 @@ namespace WordsGame.Tests
         [Fact]
         public void UnlockingWithoutEnoughCoinsOrAnsweringNoLeavesTheThemeLocked()
         {
-            var game = Start("update GamePoints set Points = 35");
+            var game = GameRun.Started("en", "update GamePoints set Points = 35");
             game.Tap("Fruits and berries");
             game.Tap("Yes");
             Assert.Contains("Not enough coins", game.Screen);
@@ -131,11 +108,11 @@ namespace WordsGame.Tests
         [Fact]
         public void PlayStartsTheFirstLevelThenOpenLevelsLeftAcrossThemesUntilNoneIsLeft()
         {
-            var first = Start();
+            var first = GameRun.Started();
             first.Tap("Play");
             Assert.Equal(new[] { "DAC", "OTB", "GEE" }, first.Board);
 
-            Sql(first, OpenColors, "update BoardInfo set IsCompleted = 1 where BoardId in (101, 102, 103, 104, 105, 107, 201)");
+            first.Change(OpenColors, "update BoardInfo set IsCompleted = 1 where BoardId in (101, 102, 103, 104, 105, 107, 201)");
             var game = first.Restart();
             game.Tap("Play");
             var animals = game.Screen.Contains("Animals\nBoard");
@@ -155,11 +132,11 @@ namespace WordsGame.Tests
         [Fact]
         public void LevelGeneratorOpensWithTenThemesAndPlaysAGeneratedBoard()
         {
-            var first = Start();
+            var first = GameRun.Started();
             first.Tap("Level generator");
             Assert.Contains("You have to have at least 10 themes unlocked to open the level generator", first.Screen);
 
-            Sql(first, "update ThemeInfo set IsThemeOpened = 1 where ThemeId <= 10", "update BoardInfo set IsOpened = 1 where ThemeId <= 10",
+            first.Change("update ThemeInfo set IsThemeOpened = 1 where ThemeId <= 10", "update BoardInfo set IsOpened = 1 where ThemeId <= 10",
                 "update BoardInfo set IsCompleted = 1 where ThemeId <= 2", "update GamePoints set Prompts = 200");
             var game = first.Restart();
             game.Tap("Level generator");
@@ -216,10 +193,10 @@ namespace WordsGame.Tests
         [Fact]
         public void DailyBonusGrowsWithConsecutiveDaysUpToSeventyAndStartsAgainAfterAGap()
         {
-            var game = Start();
+            var game = GameRun.Started();
             foreach (var (days, daysAgo, bonus, daysAfter) in new[] { (0, 1, 20, 1), (8, 1, 70, 9), (4, 2, 10, 0) })
             {
-                Sql(game, $"update UserData set LastAppOpenTimeInSec = LastAppOpenTimeInSec - {daysAgo * 86400}, DaysAppOpenedConsequently = {days}");
+                game.Change($"update UserData set LastAppOpenTimeInSec = LastAppOpenTimeInSec - {daysAgo * 86400}, DaysAppOpenedConsequently = {days}");
                 game = game.Restart();
                 Assert.Contains($"Your daily bonus is\n<crystall.png>\n{bonus}\n", game.Screen);
                 Assert.Equal(daysAfter, game.Database().ExecuteScalar<int>("select DaysAppOpenedConsequently from UserData"));

@@ -10,21 +10,6 @@ namespace WordsGame.Tests
     // Issue 9: the header and flyout menu, achievements, about, language and settings.
     public class MenuTests
     {
-        // What the host's stand-ins (audio, launcher, email) print from here on.
-        private static StringWriter Printed()
-        {
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            return printed;
-        }
-
-        private static GameRun Started(string language = "en")
-        {
-            var game = new GameRun(language);
-            game.Tap(language == "ru" ? "ОК" : "OK");
-            return game;
-        }
-
         // DOG, CAT, BEE (English) on level 101; the level-completed popup after the pause.
         private static void WinFirstLevel(GameRun game)
         {
@@ -42,7 +27,7 @@ namespace WordsGame.Tests
         [Fact]
         public void MenuOpensEachPageAndBackReturns()
         {
-            var game = Started();
+            var game = GameRun.Started();
 
             Assert.StartsWith("Flyout: FlyoutMenuPage", game.Tap("menu.png"));
             Assert.Contains("[1] Shop\n[2] Achievements\n[3] About\n[4] Language settings\n", game.Screen);
@@ -63,7 +48,7 @@ namespace WordsGame.Tests
         [Fact]
         public void CompletingTheFirstLevelUnlocksItsAchievementAndThePageListsIt()
         {
-            var game = Started();
+            var game = GameRun.Started();
             WinFirstLevel(game);
 
             game.Tap("Next level");
@@ -83,7 +68,7 @@ namespace WordsGame.Tests
         [Fact]
         public void AnAchievementUnlocksOnceAtItsAmount()
         {
-            var game = Started();
+            var game = GameRun.Started();
             for (int launch = 2; launch <= 4; launch++)
             {
                 Assert.StartsWith("Page: MainPage", game.Restart().Screen);
@@ -102,7 +87,7 @@ namespace WordsGame.Tests
         [Fact]
         public void RussianAchievementNamesTakeTheirPluralForms()
         {
-            var game = Started("ru");
+            var game = GameRun.Started("ru");
 
             Open(game, "Достижения");
             Assert.Contains("0/27 получено\nИгра запущена 5 раз!\n", game.Screen);
@@ -119,11 +104,11 @@ namespace WordsGame.Tests
         [Fact]
         public void AboutShowsTheVersionAndOpensLinksAndEmail()
         {
-            var game = Started();
+            var game = GameRun.Started();
             var version = typeof(App).Assembly.GetName().Version.ToString(3);
 
             Assert.Contains($"Words Game\nVersion\n{version}\n", Open(game, "About"));
-            var printed = Printed();
+            var printed = GameRun.Printed();
             game.Tap("Telegram");
             game.Tap("Facebook");
             game.Tap("Rate 5 stars");
@@ -138,7 +123,7 @@ namespace WordsGame.Tests
         [Fact]
         public void ChoosingRussianChangesTheTextsAndTheMainPage()
         {
-            var game = Started();
+            var game = GameRun.Started();
 
             Open(game, "Language settings");
             game.Tap("Русский");
@@ -151,7 +136,7 @@ namespace WordsGame.Tests
         [Fact]
         public void EachLanguageKeepsItsOwnDatabaseAndProgress()
         {
-            var game = Started();
+            var game = GameRun.Started();
             WinFirstLevel(game);
             game.Tap("Next level");
             game.Tap("OK");
@@ -174,8 +159,8 @@ namespace WordsGame.Tests
         [Fact]
         public void SettingsSwitchesAreKeptAndDriveMusicAndSounds()
         {
-            var game = Started();
-            var printed = Printed();
+            var game = GameRun.Started();
+            var printed = GameRun.Printed();
 
             Assert.Contains("Music\n[1] Switch: off\nSound\n[2] Switch: on\n", game.Tap("settings.png"));
             game.Do("tap 1");

@@ -32,7 +32,7 @@ namespace WordsGame.Tests
         [Fact]
         public void AllWordsFoundRewardAndOpenTheThemesNextLevel()
         {
-            var output = Output();
+            var output = GameRun.Printed();
             var game = Open("Level 2");
             Swipe(game, Level102);
             Assert.Contains("audio: level completed", output.ToString());
@@ -80,7 +80,7 @@ namespace WordsGame.Tests
         [InlineData(false)]
         public void AfterLevel107TheReviewQuestionLeadsToRatingOrFeedbackThenToThemes(bool likes)
         {
-            var output = Output();
+            var output = GameRun.Printed();
             var game = Open("Level 7", "Animals", "update BoardInfo set IsCompleted = 1 where BoardId < 107");
             Swipe(game, Level107);
             game.Do("wait 4");
@@ -156,7 +156,7 @@ namespace WordsGame.Tests
         [Fact]
         public void AnInterstitialFollowsALevelPastTheFirstOnesAtMostOnceAMinute()
         {
-            var output = Output();
+            var output = GameRun.Printed();
             var game = Open("Level 13", "Nature", "update BoardInfo set IsOpened = 1 where ThemeId in (4, 5)",
                 "update ThemeInfo set IsThemeOpened = 1 where ThemeId in (4, 5)");
             Swipe(game, Level402);
@@ -208,15 +208,7 @@ namespace WordsGame.Tests
         // A new player whose first level is done (and the given changes made), started again, in the theme's level.
         private static GameRun Open(string level, string theme = "Animals", params string[] changes)
         {
-            var first = new GameRun();
-            using (var db = first.Database())
-            {
-                foreach (var change in changes.Prepend("update BoardInfo set IsCompleted = 1 where BoardId = 101"))
-                {
-                    db.Execute(change);
-                }
-            }
-            var game = first.Restart();
+            var game = GameRun.Started("en", changes.Prepend("update BoardInfo set IsCompleted = 1 where BoardId = 101").ToArray());
             game.Tap(theme);
             game.Tap(level);
             return game;
@@ -229,14 +221,6 @@ namespace WordsGame.Tests
         {
             using var db = game.Database();
             return eventTypes.Select(t => db.ExecuteScalar<int>("select Counter from EventsCounter where EventType = ?", (int)t)).ToArray();
-        }
-
-        // What the host's stand-ins print (sound, particles, ads, launcher, email).
-        private static StringWriter Output()
-        {
-            var output = new StringWriter();
-            Console.SetOut(output);
-            return output;
         }
     }
 }

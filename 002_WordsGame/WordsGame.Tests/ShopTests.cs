@@ -6,20 +6,12 @@ namespace WordsGame.Tests
 {
     public class ShopTests
     {
-        // A started game past its daily bonus, on the main page.
-        static GameRun Started()
-        {
-            var game = new GameRun();
-            game.Tap("OK");
-            return game;
-        }
-
         static int Counter(GameRun game, string column) => game.Database().ExecuteScalar<int>($"SELECT {column} FROM UserData");
 
         [Fact]
         public void AVideoWatchedInTheShopGivesTwiceTheMultiplierInCrystalsCountsTheAchievementAndClosesTheShop()
         {
-            var game = Started();
+            var game = GameRun.Started();
             game.Tap("menu.png");
             game.Tap("Shop");
             Assert.StartsWith("Page: ShopView", game.Screen);
@@ -35,7 +27,7 @@ namespace WordsGame.Tests
         [Fact]
         public void UnpaidPurchasesGrantNothingAndTheShopGoesOn()
         {
-            var game = Started();
+            var game = GameRun.Started();
             game.Tap("coin.png");
             game.Do("tap " + game.Number("10 hints"), "wait 1", "tap " + game.Number("100 hints"), "wait 1");
             game.Tap("Disable ads");
@@ -49,7 +41,7 @@ namespace WordsGame.Tests
         [Fact]
         public void MultiplyRewardShowsAVideoAddsTheCrystalRewardAgainAndGoesToTheNextLevel()
         {
-            var game = Started();
+            var game = GameRun.Started();
             game.Tap("Animals");
             game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 4");
             Assert.Contains("<crystall.png>\n10\n[1] Multiply reward (Watch video)\n[2] Next level", game.Screen);
@@ -67,7 +59,7 @@ namespace WordsGame.Tests
         [Fact]
         public void TheTwentiethVideoStartsAFiveMinuteWaitKeptAcrossStartsAndCountedDownToTheEnd()
         {
-            var game = Started();
+            var game = GameRun.Started();
             game.Database().Execute("UPDATE UserData SET RewardedVideoWatchCounter = 19");
             game = game.Restart();
             game.Tap("crystall.png");
@@ -92,7 +84,7 @@ namespace WordsGame.Tests
         [Fact]
         public void PaidPurchasesAddTheHintsOrDisableAdsForGood()
         {
-            var game = Started();
+            var game = GameRun.Started();
             game.Database().Execute("UPDATE GamePoints SET Prompts = 5");
             game = game.Restart();
             game.Tap("Animals");
