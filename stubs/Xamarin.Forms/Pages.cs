@@ -64,6 +64,28 @@ namespace Xamarin.Forms
 
         internal bool IsShown;
 
+        // A page put in another's place under the parent: the old one disappears, the new one appears while shown.
+        internal static Page Replace(Element parent, Page old, Page value, bool shown)
+        {
+            if (shown)
+            {
+                old?.SendDisappearing();
+            }
+            if (old != null)
+            {
+                old.Parent = null;
+            }
+            if (value != null)
+            {
+                value.Parent = parent;
+                if (shown)
+                {
+                    value.SendAppearing();
+                }
+            }
+            return value;
+        }
+
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
 
@@ -238,27 +260,7 @@ namespace Xamarin.Forms
         public Page Flyout { get => _flyout; set => Swap(ref _flyout, value); }
         public Page Detail { get => _detail; set => Swap(ref _detail, value); }
 
-        void Swap(ref Page field, Page value)
-        {
-            var old = field;
-            if (IsShown)
-            {
-                old?.SendDisappearing();
-            }
-            if (old != null)
-            {
-                old.Parent = null;
-            }
-            field = value;
-            if (value != null)
-            {
-                value.Parent = this;
-                if (IsShown)
-                {
-                    value.SendAppearing();
-                }
-            }
-        }
+        void Swap(ref Page field, Page value) => field = Page.Replace(this, field, value, IsShown);
 
         internal override IEnumerable<Page> ChildPages => new[] { _flyout, _detail }.Where(p => p != null);
         internal override IEnumerable<Element> LogicalChildren => ChildPages;
@@ -296,27 +298,7 @@ namespace Xamarin.Forms
         public Page MainPage
         {
             get => _mainPage;
-            set
-            {
-                var old = _mainPage;
-                if (IsRunning)
-                {
-                    old?.SendDisappearing();
-                }
-                if (old != null)
-                {
-                    old.Parent = null;
-                }
-                _mainPage = value;
-                if (value != null)
-                {
-                    value.Parent = this;
-                    if (IsRunning)
-                    {
-                        value.SendAppearing();
-                    }
-                }
-            }
+            set => _mainPage = Page.Replace(this, _mainPage, value, IsRunning);
         }
 
         internal override IEnumerable<Element> LogicalChildren => _mainPage == null ? Enumerable.Empty<Element>() : new[] { _mainPage };
