@@ -13,7 +13,9 @@ namespace WordsGame.Tests
             Assert.StartsWith("Popup: DailyRewardView (over MainPage)", game.Screen);
             Assert.Contains("Your daily bonus is\n<crystall.png>\n10\n", game.Screen);
 
+            var printed = GameRun.Printed();
             game.Tap("OK");
+            Assert.Equal("audio: button pressed\n", printed.ToString());
             Assert.StartsWith("Page: MainPage", game.Screen);
             Assert.Matches(@"\[\d+\] Animals\n", game.Screen);
             Assert.Equal(21, Regex.Matches(game.Screen, @"\(ic_lock_outline\.png\)").Count);

@@ -58,7 +58,8 @@ namespace Rg.Plugins.Popup.Services
     {
         public static IPopupNavigation Instance { get; } = new Navigation();
 
-        // Push raises the popup's OnAppearing before it returns, Pop its OnDisappearing.
+        // Push raises the popup's OnAppearing before it returns; Pop first lets the tap being handled finish, as the phone
+        // removes a popup after the touch, then raises its OnDisappearing.
         sealed class Navigation : IPopupNavigation
         {
             public IReadOnlyList<PopupPage> PopupStack => Xamarin.Forms.Internals.PopupStack.Pages.OfType<PopupPage>().ToList();
@@ -69,10 +70,10 @@ namespace Rg.Plugins.Popup.Services
                 return Task.CompletedTask;
             }
 
-            public Task PopAsync(bool animate = true)
+            public async Task PopAsync(bool animate = true)
             {
+                await Task.Yield();
                 Xamarin.Forms.Internals.PopupStack.Pop();
-                return Task.CompletedTask;
             }
         }
     }
