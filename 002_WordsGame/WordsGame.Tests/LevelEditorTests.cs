@@ -84,8 +84,7 @@ namespace WordsGame.Tests
         [Fact]
         public void ALevelSavedIntoAThemeIsListedInItAfterTheNextStart()
         {
-            var game = new GameRun();
-            game.Tap("OK");
+            var game = GameRun.Started();
             game.Tap("Animals");
             game.Do("swipe 0,0 0,1 0,2", "swipe 2,0 1,0 1,1", "swipe 2,1 2,2 1,2", "wait 4");
             var editor = game.Restart();

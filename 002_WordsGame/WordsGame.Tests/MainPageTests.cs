@@ -14,7 +14,6 @@ namespace WordsGame.Tests
     {
         private const string OpenColors = "update BoardInfo set IsOpened = 1 where ThemeId = 2; update ThemeInfo set IsThemeOpened = 1 where ThemeId = 2";
 
-        // A player past the daily bonus; with statements, the database is changed and the game started again.
         // Swipes every word of the board and waits past the 2.5 s pause after the win (with room for a busy machine).
         private static void Solve(GameRun game, int boardId)
         {
