@@ -148,6 +148,9 @@ namespace WordsGame.Tests
             game.Tap("Use a hint");
             Assert.Single(Regex.Matches(game.Screen, ":ForestGreen"));
             Assert.Contains("[6] 190\n", game.Screen);
+            game.Tap("Generate");
+            game.Tap("Use a hint");
+            Assert.Single(Regex.Matches(game.Screen, ":ForestGreen"));
             for (var i = 1; i < 12; i++)
             {
                 Tap(game, "Use a hint");
@@ -225,6 +228,7 @@ namespace WordsGame.Tests
                     Assert.All(word.Value.Keys.Zip(word.Value.Keys.Skip(1)), p => Assert.Equal(1, Math.Abs(p.First.X - p.Second.X) + Math.Abs(p.First.Y - p.Second.Y)));
                 }
             }
+            Assert.Throws<Exception>(() => new WordsChoosing().ChooseWords(9, new List<string> { "DOG", "CAT" }));
         }
     }
 }

@@ -64,7 +64,7 @@ namespace WordsGame.Algo
                 }
             }
 
-            if(attemptNumber > MAX_ATTEMPTS_AMOUNT)
+            if(attemptNumber > MAX_ATTEMPTS_AMOUNT || result.Sum(x => x.Length) != lettersRequired)
             {
                 var separatedAllWords = String.Join(",", _wordsChooseFrom.Select(x => $"\"{x}\""));
                 throw new Exception($"Unable to choose words for the board. Words: {separatedAllWords}");

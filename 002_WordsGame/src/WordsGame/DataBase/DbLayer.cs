@@ -34,8 +34,8 @@ namespace WordsGame.DataBase
 			var localDBPathRU = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WordsGame_ru.db");
 
 			var assembly = typeof(App).GetTypeInfo().Assembly;
-			Stream dbFromResource = assembly.GetManifestResourceStream(SHARED_DB_PATH);
-			Stream dbFromResourceRU = assembly.GetManifestResourceStream(RU_DB_PATH);
+			using Stream dbFromResource = assembly.GetManifestResourceStream(SHARED_DB_PATH);
+			using Stream dbFromResourceRU = assembly.GetManifestResourceStream(RU_DB_PATH);
 
 			if (!File.Exists(localDBPath))
 			{

@@ -322,6 +322,11 @@ namespace WordsGame.Game
 
         private void StartHelpManual(object sender, EventArgs e)
         {
+            if (_isHelpAnimationLaunched)
+            {
+                return;
+            }
+
             _cellsByWord[_secondWord].ToList()
                 .ForEach(x => x.Value.DisactivateCell(LetterCell.DefaultCellColor));
             _cellsByWord[_thirdWord].ToList()
@@ -965,6 +970,8 @@ namespace WordsGame.Game
             _cellsByWord = FillCells(wordsForBoard);
 
             _foundWords.Clear();
+            _oneTouchChoosedCells.Clear();
+            ResetPromptedWords();
 
             _boardInfo = new BoardInfo()
             {

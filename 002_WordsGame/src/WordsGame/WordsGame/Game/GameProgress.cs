@@ -154,8 +154,8 @@ namespace WordsGame.Game
         public void SetBoardCompleted(int themeId, int boardId, bool completed)
         {
             BoardIdToCompletedStatus[boardId] = completed;
-            BoardIdToOpenedNotCompleted[boardId] = !completed;
-            ThemeIdToBoardIdToOpenedNotCompleted[themeId][boardId] = !completed;
+            BoardIdToOpenedNotCompleted[boardId] = !completed && ThemeIdToBoardIdToOpenedStatus[themeId][boardId];
+            ThemeIdToBoardIdToOpenedNotCompleted[themeId][boardId] = !completed && ThemeIdToBoardIdToOpenedStatus[themeId][boardId];
             ThemeIdToBoardIdToCompletedStatus[themeId][boardId] = completed;
             NotifyPropertyChanged("ThemeIdToBoardIdToCompletedStatus");
             NotifyPropertyChanged("ThemeIdToCompletedStatus");
