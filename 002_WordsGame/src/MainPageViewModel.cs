@@ -221,7 +221,7 @@ namespace WordsGame
 
                 if (!this._gameProgress.BoardIdToCompletedStatus[101])
                 {
-                    await _navigation?.PushAsync(new LevelView(101, Theme.Animals, isDisabledView: false, playMode: PlayMode.ArbitraryLevels));
+                    await _navigation?.PushAsync(new LevelView(101, Theme.Animals, isFromPreviousLevel: false, playMode: PlayMode.ArbitraryLevels));
                 }
                 else
                 {
@@ -235,7 +235,7 @@ namespace WordsGame
                         var index = _rnd.Next(0, openedAndNotCompletedThemeIds.Count);
                         var randomThemeId = openedAndNotCompletedThemeIds.ElementAt(index);
                         var randomOpenedAndNotCompletedBoardId = _gameProgress.ThemeIdToBoardIdToOpenedNotCompleted[randomThemeId].Where(x => x.Value == true).First().Key;
-                        await _navigation?.PushAsync(new LevelView(randomOpenedAndNotCompletedBoardId, (Theme)randomThemeId, isDisabledView: false, playMode: PlayMode.ArbitraryLevels));
+                        await _navigation?.PushAsync(new LevelView(randomOpenedAndNotCompletedBoardId, (Theme)randomThemeId, isFromPreviousLevel: false, playMode: PlayMode.ArbitraryLevels));
                     }
                     else
                     {
@@ -261,7 +261,7 @@ namespace WordsGame
                         {
                             if (themeId == (int)Theme.Animals && !this._gameProgress.BoardIdToCompletedStatus[101])
                             {
-                                await _navigation?.PushAsync(new LevelView(101, Theme.Animals, isDisabledView: false, playMode: PlayMode.ChooseInThemes));
+                                await _navigation?.PushAsync(new LevelView(101, Theme.Animals, isFromPreviousLevel: false, playMode: PlayMode.ChooseInThemes));
                             }
                             else
                             {

@@ -31,27 +31,27 @@ namespace WordsGame.Algo
                 _wordsChooseFrom = inputWords.Distinct().ToList();
             }
 
-            var lettersLeft = 0;
+            var lettersChosen = 0;
             var result = new List<String>();
             var wordsLeft = _wordsChooseFrom.Select(x => new KeyValuePair<String, Int32>(x, x.Length)).ToDictionary(x => x.Key, x => x.Value);
             var _random = new Random();            
             var MAX_ATTEMPTS_AMOUNT = 10000;
             var attemptNumber = 0;
-            while (lettersLeft != lettersRequired && wordsLeft.Count > 0 && attemptNumber++ < MAX_ATTEMPTS_AMOUNT)
+            while (lettersChosen != lettersRequired && wordsLeft.Count > 0 && attemptNumber++ < MAX_ATTEMPTS_AMOUNT)
             {
                 var randomWord = wordsLeft.ElementAt(_random.Next(0, wordsLeft.Count)).Key;
                 result.Add(randomWord);
                 wordsLeft.Remove(randomWord);
-                lettersLeft += randomWord.Length;
+                lettersChosen += randomWord.Length;
 
-                var remainsLetters = lettersRequired - lettersLeft;
+                var remainsLetters = lettersRequired - lettersChosen;
 
                 if (remainsLetters < 0)
                 {
                     var wordToReturn = result[_random.Next(0, result.Count)];
                     result.Remove(wordToReturn);
                     wordsLeft[wordToReturn] = wordToReturn.Length;
-                    lettersLeft -= wordToReturn.Length;
+                    lettersChosen -= wordToReturn.Length;
                 }
 
                 if (wordsLeft.ContainsValue(remainsLetters))

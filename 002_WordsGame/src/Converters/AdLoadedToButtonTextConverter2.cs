@@ -15,11 +15,11 @@ namespace WordsGame.Converters
                 return AppResources.MultiplyReward + " (" + AppResources.LoadingVideo + "...)";
             }
             var isLoaded = (bool)values[0];
-            var loadedMoreThanNeed = (bool)values[1];
+            var isWatchAvailable = (bool)values[1];
             var timeToWatch = (string)values[2];
 
             var stringResult = "";
-            if (!loadedMoreThanNeed)
+            if (!isWatchAvailable)
             {
                 stringResult = AppResources.MultiplyReward + " (" + AppResources.Wait + " " + timeToWatch + ")";
             }

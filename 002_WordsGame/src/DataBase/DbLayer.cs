@@ -223,8 +223,8 @@ namespace WordsGame.DataBase
 		private void UpdateDbRuFromVer12OrLowerTo13()
 		{
 			var newRusWord = "ЩЕРБЕТ";
-			var boardIdForNewWord = 680;
-			_connectionRU.Execute("UPDATE WordInfo SET Word = ? WHERE WordId = ?", newRusWord, boardIdForNewWord);
+			var wordIdForNewWord = 680;
+			_connectionRU.Execute("UPDATE WordInfo SET Word = ? WHERE WordId = ?", newRusWord, wordIdForNewWord);
 
 			// Copy new levels from localDbResource to localDB.
 			CopyNewLevelsToExistingDb(2001, 2206, 1110, 1313, 20, 22, 1110, 1313, true);

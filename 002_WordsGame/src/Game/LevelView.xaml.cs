@@ -11,10 +11,10 @@ namespace WordsGame.Game
     {
         private bool _isFromPreviousLevel;
 
-        public LevelView(int boardId, Constants.Theme? theme, bool isDisabledView, Constants.PlayMode playMode)
+        public LevelView(int boardId, Constants.Theme? theme, bool isFromPreviousLevel, Constants.PlayMode playMode)
         {
             InitializeComponent();
-            _isFromPreviousLevel = isDisabledView;
+            _isFromPreviousLevel = isFromPreviousLevel;
 
             (BindingContext as LevelViewModel).Init(boardId, theme, playMode, Navigation, false);
         }
