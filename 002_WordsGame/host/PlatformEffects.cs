@@ -24,8 +24,7 @@ namespace WordsGame.Host
             var type = e.Action == NativeTouchAction.Down ? TouchActionType.Pressed
                 : e.Action == NativeTouchAction.Move ? TouchActionType.Moved
                 : e.Action == NativeTouchAction.Up ? TouchActionType.Released : TouchActionType.Cancelled;
-            var effect = Element.Effects.OfType<TouchEffect>().First();
-            effect.OnTouchAction(Element, new TouchActionEventArgs(e.Id, type, e.Location, type != TouchActionType.Released));
+            Element.Effects.OfType<TouchEffect>().First().OnTouchAction(Element, new TouchActionEventArgs(e.Id, type, e.Location, type != TouchActionType.Released));
         }
     }
 

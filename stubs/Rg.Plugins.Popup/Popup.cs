@@ -5,9 +5,7 @@ using System.Threading.Tasks;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace Rg.Plugins.Popup.Enums
 {

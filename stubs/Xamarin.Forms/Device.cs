@@ -471,7 +471,7 @@ namespace Xamarin.Forms.Platform
             _board = null;
             var main = Current(_app.MainPage);
             var popup = PopupStack.Pages.LastOrDefault();
-            var flyout = (_app.MainPage as FlyoutPage) is { IsPresented: true } f ? f.Flyout : null;
+            var flyout = _app.MainPage is FlyoutPage { IsPresented: true } f ? f.Flyout : null;
             var page = popup ?? flyout ?? main;
             sb.AppendLine(popup != null ? $"Popup: {Name(popup)} (over {Name(main)})" : flyout != null ? $"Flyout: {Name(flyout)}" : $"Page: {Name(main)}");
             Walk(page, sb, true);

@@ -285,7 +285,7 @@ namespace Xamarin.Forms
         public LayoutOptions VerticalOptions { get => (LayoutOptions)GetValue(VerticalOptionsProperty); set => SetValue(VerticalOptionsProperty, value); }
         public IList<GestureRecognizer> GestureRecognizers => _gestures ??= new ElementCollection<GestureRecognizer>(this);
 
-        internal override IEnumerable<Element> LogicalChildren => (IEnumerable<Element>)_gestures ?? Enumerable.Empty<Element>();
+        internal override IEnumerable<Element> LogicalChildren => _gestures ?? Enumerable.Empty<Element>();
 
         internal static Size MeasureWithMargin(View v, double width, double height)
         {

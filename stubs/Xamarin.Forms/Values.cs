@@ -213,7 +213,7 @@ namespace Xamarin.Forms
             {
                 return op.Invoke(null, new object[] { s });
             }
-            var member = (object)type.GetField(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null)
+            var member = type.GetField(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null)
                 ?? type.GetProperty(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)?.GetValue(null);
             return member != null && type.IsInstanceOfType(member) ? member : throw new FormatException($"Cannot convert \"{s}\" into {type}");
         }

@@ -16,8 +16,7 @@ namespace WordsGame.Converters
             {
                 var allElementsCount = dict.Keys.Count();
                 var completedElementsCount = dict.Values.Where(x => x).Count();
-                var result = (Math.Floor((completedElementsCount / (float)allElementsCount) * 100)) + "%";
-                return result;
+                return (Math.Floor((completedElementsCount / (float)allElementsCount) * 100)) + "%";
             }
 
             return "";

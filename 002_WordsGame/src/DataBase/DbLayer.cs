@@ -523,8 +523,7 @@ namespace WordsGame.DataBase
 
 		public List<string> GetWordsByTheme(int themeId)
 		{
-			List<string> words = _connection.Table<WordInfo>().Where(x => x.ThemeId == themeId).Select(x => x.Word).ToList();
-			return words;
+			return _connection.Table<WordInfo>().Where(x => x.ThemeId == themeId).Select(x => x.Word).ToList();
 		}
 
 		public List<string> GetWordsFromCompletedBoards()

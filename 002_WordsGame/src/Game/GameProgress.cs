@@ -40,8 +40,7 @@ namespace WordsGame.Game
                 .ToDictionary(x => x.Key, x => new ObservableDictionary<int, bool>(x.Value));
             
             BoardIdToOpenedNotCompleted = new ObservableDictionary<int, bool>(ThemeIdToBoardIdToOpenedStatus.SelectMany(x => x.Value.Select(boardToOpened => new KeyValuePair<int, bool>(boardToOpened.Key, boardToOpened.Value && !BoardIdToCompletedStatus[boardToOpened.Key]))).ToDictionary(x => x.Key, x => x.Value));
-            var temp = ThemeIdToBoardIdToOpenedStatus.ToDictionary(x => x.Key, x => new ObservableDictionary<int, bool>(x.Value.ToDictionary(z => z.Key, z => z.Value)));
-            ThemeIdToBoardIdToOpenedNotCompleted = new Dictionary<int, ObservableDictionary<int, bool>>(temp);
+            ThemeIdToBoardIdToOpenedNotCompleted = new Dictionary<int, ObservableDictionary<int, bool>>(ThemeIdToBoardIdToOpenedStatus.ToDictionary(x => x.Key, x => new ObservableDictionary<int, bool>(x.Value.ToDictionary(z => z.Key, z => z.Value))));
             foreach (var themeToCompleted in ThemeIdToBoardIdToCompletedStatus)
             {
                 var themeId = themeToCompleted.Key;
