@@ -5,7 +5,7 @@ using Xunit;
 
 namespace WordsGame.Tests
 {
-    // Job 11: the level editor (DevLevelView). Its fields: [1] prize, [2] theme cost, [3] columns, [4] rows,
+    // The level editor (DevLevelView). Its fields: [1] prize, [2] theme cost, [3] columns, [4] rows,
     // [5] Reload, [6] theme, [7] board id, [8] Save.
     public class LevelEditorTests
     {

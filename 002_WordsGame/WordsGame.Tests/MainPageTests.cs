@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WordsGame.Tests
 {
-    // Issue 7: the main page, themes, Play, the level generator and the daily bonus.
+    // The main page, themes, Play, the level generator and the daily bonus.
     public class MainPageTests
     {
         private const string OpenColors = "update BoardInfo set IsOpened = 1 where ThemeId = 2; update ThemeInfo set IsThemeOpened = 1 where ThemeId = 2";
@@ -159,7 +159,7 @@ namespace WordsGame.Tests
             Assert.Contains("Level completed!\nYour reward\n<coin.png>\n1\n", game.Screen);
             Tap(game, "OK");
             Assert.Contains("[4] 1\n", game.Screen);
-            Assert.Equal(1, game.Database().ExecuteScalar<int>("select Counter from EventsCounter where EventType = 5"));
+            Assert.Equal(1, game.Database().ExecuteScalar<int>("select Counter from EventsCounter where EventType = ?", (int)Constants.EventType.GeneratedLevelCompleted));
 
             game.Tap("Generate");
             Assert.DoesNotContain(":#", game.Screen);

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using WordsGame.Extensions;
 using WordsGame.Game;
@@ -6,7 +5,7 @@ using Xunit;
 
 namespace WordsGame.Tests
 {
-    // Issue 9: the header and flyout menu, achievements, about, language and settings.
+    // The header and flyout menu, achievements, about, language and settings.
     public class MenuTests
     {
         // DOG, CAT, BEE (English) on level 101; the level-completed popup after the pause.
@@ -79,7 +78,7 @@ namespace WordsGame.Tests
 
             Assert.StartsWith("Page: MainPage", game.Restart().Screen);
             var db = game.Database();
-            Assert.Equal(6, db.ExecuteScalar<int>("SELECT Counter FROM EventsCounter WHERE EventType = 0"));
+            Assert.Equal(6, db.ExecuteScalar<int>("SELECT Counter FROM EventsCounter WHERE EventType = ?", (int)Constants.EventType.AppLaunched));
             Assert.Equal(new[] { 101 }, db.Table<DataBase.Achievement>().Where(a => a.IsUnlocked).Select(a => a.Id));
         }
 

@@ -20,7 +20,7 @@ namespace WordsGame.Tests
             Assert.Contains("Loading video... (disabled)", game.Screen);
             Assert.StartsWith("Page: MainPage", game.Do("wait 2"));
             Assert.Contains("[6] 130\n", game.Screen);
-            Assert.Equal(1, game.Database().ExecuteScalar<int>("SELECT Counter FROM EventsCounter WHERE EventType = 6"));
+            Assert.Equal(1, game.Database().ExecuteScalar<int>("SELECT Counter FROM EventsCounter WHERE EventType = ?", (int)WordsGame.Game.Constants.EventType.RewardedVideoWatched));
             Assert.Equal(1, Counter(game, "RewardedVideoWatchCounter"));
         }
 
